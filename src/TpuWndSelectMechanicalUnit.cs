@@ -192,7 +192,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.Calibrate
 				// Enable tpu menu if mechanical units are available.
 				((TpuShortcutBar.TpuShortcut)Menu).GetItem("UpdateRev").Enabled = EnableMenu;
 				((TpuShortcutBar.TpuShortcut)Menu).GetItem("FineCalib").Enabled = EnableMenu;
-				((TpuShortcutBar.TpuShortcut)Menu).GetItem("TrustRev").Enabled  = EnableMenu;
+				((TpuShortcutBar.TpuShortcut)Menu).GetItem("TrustSMB").Enabled  = EnableMenu;
 				((TpuShortcutBar.TpuShortcut)Menu).GetItem("SMBMem").Enabled  = EnableMenu;
 				((TpuShortcutBar.TpuShortcut)Menu).Invalidate();			}
 			catch (System.Exception ex) 
