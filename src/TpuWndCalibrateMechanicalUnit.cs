@@ -266,9 +266,9 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.Calibrate
 		{
 			try 
 			{
-				// This works as a toggle: if every row is already ticked, it clears all the rows
-				// it can, otherwise it ticks every unticked row. Locked rows (index 2) are never
-				// changed.
+				// This works as a toggle: if every row that isn't locked is already ticked, it
+				// clears them, otherwise it ticks every unticked row. Locked rows (index 2) are
+				// never changed.
 				bool selectAll = !this.IsAllAxisSelected();
 
 				for (int row = this.gridData.RowsHeader; row < this.gridData.Items.Rows; row++)
@@ -333,8 +333,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.Calibrate
 					return;
 
 				int index;
-				// The list is locked here and in PreselectAxis because the calibration job reads
-				// the same list off the UI thread.
+				// The list is locked wherever it changes, here and in PreselectAxis.
 				lock(this._selectedAxes)
 				{
 					index = this._selectedAxes.IndexOf(axis);
@@ -389,9 +388,8 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.Calibrate
 			{
 				for (int row = this.gridData.RowsHeader; row < this.gridData.Items.Rows; row++)
 				{
-					// Locked rows (index 2) also count as not selected, so with any locked axis
-					// present this returns false.
-					if (this.gridData.Items[0, row].ImageIndex != 1)
+					// Only unticked rows count as not selected; locked rows (index 2) are skipped.
+					if (this.gridData.Items[0, row].ImageIndex == 0)
 						return false;
 				}
 			}
@@ -496,10 +494,9 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.Calibrate
 
 						base.TpuShowPopup(new TpuPopupMessage(string.Format(message, axesText.ToString()), Buttons.None, default(Buttons)));
 
-						// The list handed to the job is the popup's Tag, the same list object as
-						// _selectedAxes, so changing the selection while the job runs would change
-						// what gets calibrated.
-						base.QueueJob(new DRAVEVIO.Robotics.Paint.TPU.Controls.Internal.TpuGuiBase.WorkHandler(this.CalibrateSelectedAxis), messagePopup.Tag);
+						// The job is handed a copy of the selection, so changing the selection while
+						// the job runs doesn't change what gets calibrated.
+						base.QueueJob(new DRAVEVIO.Robotics.Paint.TPU.Controls.Internal.TpuGuiBase.WorkHandler(this.CalibrateSelectedAxis), new List<Axis>(selectedAxes));
 						break;
 				}
 			}
@@ -553,6 +550,12 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.Calibrate
 			catch (Exception ex)
 			{
 				Log.Exception(ex);
+
+				// A failed job is shown to the operator, and the wait message and the window are
+				// closed as after a finished one.
+				base.BeginInvoke(new Handler<string, enumIndicatorType>(base.TpuShowMessage), new object[]{this.GetString("CommandFailed"), enumIndicatorType.Error});
+				base.BeginInvoke(new Handler(base.TpuHideMessage));
+				base.BeginInvoke(new Handler(base.TpuFinishWindow));
 			}
 		}
 		#endregion

@@ -50,9 +50,9 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.Calibrate
 		protected override void TpuActivate()
 		{
 			base.TpuActivate();
-			// The view starts disabled. Only a ModeChanged event reporting a manual mode enables
-			// it.
-			EnableView(false);
+			// The view starts enabled only in a manual mode. Later mode changes come as ModeChanged
+			// events.
+			EnableView(Controller.Mode == Controllers.ControllerMode.Manual || Controller.Mode == Controllers.ControllerMode.ManualFullSpeed);
 		}
 
 		/// <summary>
@@ -208,8 +208,8 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.Calibrate
 		{
 			try
 			{
-				// Beyond 8 rows the height stays fixed at 8 rows.
-				if (count <= 8) //Max no of mechanical units is 8
+				// Beyond 9 rows the height stays fixed at 9 rows.
+				if (count <= 9) //Max no of mechanical units is 8, plus the header row
 				{
 					// For example, with 3 rows (header plus 2 units) and RowHeight 20, the grid is
 					// 62 high and the rectangle starts at 60. With the grid at Top 10 and the
@@ -219,8 +219,8 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.Calibrate
 				}
 				else
 				{
-					gridData.Height = 8 * gridData.RowHeight + 2;
-					tpuRectangle.Height = 8 * gridData.RowHeight;
+					gridData.Height = 9 * gridData.RowHeight + 2;
+					tpuRectangle.Height = 9 * gridData.RowHeight;
 				}
 				// The offset of the grid inside the rectangle is added twice, so the same margin
 				// appears above and below the grid.
@@ -382,10 +382,9 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.Calibrate
 				{
 					switch (popup.Result)
 					{
+						// Only Yes goes on to the action. No, Cancel, or any other result leaves the
+						// switch and does nothing.
 						case Buttons.Yes:
-						// Both Yes and No go on to the action. Cancel, or any other result, leaves
-						// the switch and does nothing.
-						case Buttons.No:
 						{
 							Controllers.Motion.MechanicalUnit mechanicalUnit = GetSelectedMechanicalUnit();
 							// Without a selected unit or a tag there is nothing to act on.

@@ -24,7 +24,6 @@ namespace DRAVEVIO.Robotics.Paint.Controller.IRC5
 
 		private ControllerMode mode;
 		private ControllerState state;
-		private Handler<Controller, ControllerMode, AutoConditionRequest[]> modeChanged;
 
 		/// <summary>
 		/// Told, off the UI thread, when the state changes.
@@ -32,23 +31,9 @@ namespace DRAVEVIO.Robotics.Paint.Controller.IRC5
 		public event Handler<Controller, ControllerState> StateChanged;
 
 		/// <summary>
-		/// Told, off the UI thread, when the mode changes; a new handler is told the present mode
-		/// first.
+		/// Told, off the UI thread, when the mode changes.
 		/// </summary>
-		public event Handler<Controller, ControllerMode, AutoConditionRequest[]> ModeChanged
-		{
-			add
-			{
-				lock (this)
-					this.modeChanged += value;
-				this.RaiseModeChanged(value);
-			}
-			remove
-			{
-				lock (this)
-					this.modeChanged -= value;
-			}
-		}
+		public event Handler<Controller, ControllerMode, AutoConditionRequest[]> ModeChanged;
 
 		/// <summary>
 		/// The motion system: the mechanical units.
@@ -64,7 +49,9 @@ namespace DRAVEVIO.Robotics.Paint.Controller.IRC5
 			set
 			{
 				this.mode = value;
-				this.RaiseModeChanged(this.modeChanged);
+				Handler<Controller, ControllerMode, AutoConditionRequest[]> handler = this.ModeChanged;
+				if (handler != null)
+					ThreadPool.QueueUserWorkItem(delegate { handler(this, value, new AutoConditionRequest[0]); });
 			}
 		}
 
@@ -107,13 +94,6 @@ namespace DRAVEVIO.Robotics.Paint.Controller.IRC5
 			if (work != null)
 				work();
 			return Success;
-		}
-
-		private void RaiseModeChanged(Handler<Controller, ControllerMode, AutoConditionRequest[]> handler)
-		{
-			ControllerMode value = this.mode;
-			if (handler != null)
-				ThreadPool.QueueUserWorkItem(delegate { handler(this, value, new AutoConditionRequest[0]); });
 		}
 	}
 }

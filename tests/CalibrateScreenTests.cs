@@ -77,6 +77,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Tests
 				Assert.Equal(wait, tpu.PopupText);
 
 				tpu.WaitFor(() => tpu.Front is TpuWndSelectMechanicalUnit && tpu.Front.Enabled);
+				tpu.Run();
 				Assert.Null(tpu.Popup);
 				Controllers.Motion.MechanicalUnit unit = tpu.Controller.Motion.MechanicalUnits[1];
 				Assert.Equal(new[] { status, status, Controllers.Motion.RobMechUnitStatus.NonMotionMode }, unit.Axes.Take(3).Select(axis => axis.Status).ToArray());

@@ -70,28 +70,31 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Tests
 		}
 
 		[Theory]
-		[InlineData("UpdateRev", "No", "Update revolution counters of ROB_1", "Update")]
-		[InlineData("FineCalib", "Yes", "Fine calibration of ROB_1", "Calibrate")]
-		[InlineData("TrustSMB", "No", "Trust SMB revolution counters of ROB_1", "Trust")]
-		public void CalibrationShortcut_AsksThenOpensTheCalibrateScreenInItsMode(string shortcut, string answer, string title, string action)
+		[InlineData("UpdateRev", "Update revolution counters of ROB_1", "Update")]
+		[InlineData("FineCalib", "Fine calibration of ROB_1", "Calibrate")]
+		[InlineData("TrustSMB", "Trust SMB revolution counters of ROB_1", "Trust")]
+		public void CalibrationShortcut_AsksThenOpensTheCalibrateScreenInItsMode(string shortcut, string title, string action)
 		{
 			using (Tpu tpu = new Tpu())
 			{
-				tpu.OpenCalibrate(shortcut, 1, answer);
+				tpu.OpenCalibrate(shortcut, 1);
 				Assert.Equal(title, tpu.Front.Controls["lblMechanicalUnitName"].Text);
 				Assert.Equal(action, tpu.Shortcut("Action").Text);
 			}
 		}
 
 		[Fact]
-		public void CalibrationPrompt_CancelOpensNothing_AndAGreyUnitIsNotAsked()
+		public void CalibrationPrompt_NoOrCancelOpensNothing_AndAGreyUnitIsNotAsked()
 		{
 			using (Tpu tpu = new Tpu())
 			{
-				tpu.Press("TrustSMB");
-				tpu.Answer("Cancel");
-				tpu.Run();
-				Assert.IsType<TpuWndSelectMechanicalUnit>(tpu.Front);
+				foreach (string answer in new[] { "No", "Cancel" })
+				{
+					tpu.Press("TrustSMB");
+					tpu.Answer(answer);
+					tpu.Run();
+					Assert.IsType<TpuWndSelectMechanicalUnit>(tpu.Front);
+				}
 
 				tpu.Down(3);
 				tpu.Press("FineCalib");

@@ -31,6 +31,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Tests
 				File.WriteAllText(file = Path.GetTempFileName(), controllerXml);
 			this.Main = Program.Start(file);
 			this.WaitFor(() => this.Front.Enabled);
+			this.Run();
 		}
 
 		public Controllers.Controller Controller
@@ -100,11 +101,11 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Tests
 		/// <summary>
 		/// Opens the calibrate screen of the unit in a row of the unit list through a shortcut.
 		/// </summary>
-		public void OpenCalibrate(string shortcut, int row, string answer = "Yes")
+		public void OpenCalibrate(string shortcut, int row)
 		{
 			this.Down(row - 1);
 			this.Press(shortcut);
-			this.Answer(answer);
+			this.Answer("Yes");
 			this.WaitFor(() => this.Front is TpuWndCalibrateMechanicalUnit && this.Front.Enabled);
 		}
 
