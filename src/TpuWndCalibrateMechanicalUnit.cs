@@ -186,7 +186,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.Calibrate
 
 				this.SetShortcutEnabled("Action", this._selectedAxes.Count > 0);
 
-				((DRAVEVIO.Robotics.Paint.TPU.Controls.TpuShortcutBar.TpuShortcut)base.Menu).Invalidate();
+				base.Menu.Invalidate();
 
 				base.EnableView(true);
 			}
@@ -273,7 +273,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.Calibrate
 
 				for (int row = this.gridData.RowsHeader; row < this.gridData.Items.Rows; row++)
 				{
-					if ((this.gridData.Items[0, row].ImageIndex == 0) && (selectAll != false))
+					if ((this.gridData.Items[0, row].ImageIndex == 0) && selectAll)
 					{
 						this.SelectItem(row);
 					}
@@ -363,21 +363,21 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.Calibrate
 		
 		private void SetShortcutEnabled(string name, bool value)
 		{
-			TpuShortcutBar.TpuShortcut menuShutdown = ((DRAVEVIO.Robotics.Paint.TPU.Controls.TpuShortcutBar.TpuShortcut)base.Menu).GetItem(name);
+			TpuShortcutBar.TpuShortcut menuShutdown = base.Menu.GetItem(name);
 			if(menuShutdown != null) 
 				menuShutdown.Enabled = value;
 		}
 
 		private void SetShortcutSelected(bool value, string tpuShortcutName)
 		{
-			TpuShortcutBar.TpuShortcut menuShutdown = ((DRAVEVIO.Robotics.Paint.TPU.Controls.TpuShortcutBar.TpuShortcut)base.Menu).GetItem(tpuShortcutName);
+			TpuShortcutBar.TpuShortcut menuShutdown = base.Menu.GetItem(tpuShortcutName);
 			if(menuShutdown != null) 
 				menuShutdown.Selected = value;
 		}
 		
 		private void SetShortcutText(string name, string value)
 		{
-			TpuShortcutBar.TpuShortcut menuShutdown = ((DRAVEVIO.Robotics.Paint.TPU.Controls.TpuShortcutBar.TpuShortcut)base.Menu).GetItem(name);
+			TpuShortcutBar.TpuShortcut menuShutdown = base.Menu.GetItem(name);
 			if(menuShutdown != null) 
 				menuShutdown.Text = value;
 		}
@@ -410,8 +410,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.Calibrate
 			{
 				base.OnTpuCommand(sender);
 
-				string id = sender.ID;
-				switch(id)
+				switch(sender.ID)
 				{
 					case "All":
 						this.SelectAllCheckboxes();

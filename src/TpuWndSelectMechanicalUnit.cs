@@ -190,11 +190,11 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.Calibrate
 				SetDynamicHeight(Controller.Motion.MechanicalUnits.Count + gridData.RowsHeader);
 
 				// Enable tpu menu if mechanical units are available.
-				((TpuShortcutBar.TpuShortcut)Menu).GetItem("UpdateRev").Enabled = EnableMenu;
-				((TpuShortcutBar.TpuShortcut)Menu).GetItem("FineCalib").Enabled = EnableMenu;
-				((TpuShortcutBar.TpuShortcut)Menu).GetItem("TrustSMB").Enabled  = EnableMenu;
-				((TpuShortcutBar.TpuShortcut)Menu).GetItem("SMBMem").Enabled  = EnableMenu;
-				((TpuShortcutBar.TpuShortcut)Menu).Invalidate();			}
+				Menu.GetItem("UpdateRev").Enabled = EnableMenu;
+				Menu.GetItem("FineCalib").Enabled = EnableMenu;
+				Menu.GetItem("TrustSMB").Enabled  = EnableMenu;
+				Menu.GetItem("SMBMem").Enabled  = EnableMenu;
+				Menu.Invalidate();			}
 			catch (System.Exception ex) 
 			{
 				Log.Exception(ex);
@@ -253,12 +253,12 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.Calibrate
 						// A red (failed) unit opens the fine calibration prompt on Enter, and a
 						// yellow unit opens the revolution counter prompt. Enter does nothing for
 						// any other status.
-						OnTpuCommand(((TpuShortcutBar.TpuShortcut)Menu).GetItem("FineCalib"));
+						OnTpuCommand(Menu.GetItem("FineCalib"));
 						break;
 
 					case Controllers.Motion.RobMechUnitStatus.SynchRevMissing:
 					case Controllers.Motion.RobMechUnitStatus.CalibrationPendulumNotInPark:
-						OnTpuCommand(((TpuShortcutBar.TpuShortcut)Menu).GetItem("UpdateRev"));
+						OnTpuCommand(Menu.GetItem("UpdateRev"));
 						break;
 				}
 			}
@@ -301,34 +301,34 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.Calibrate
 				switch (sender.ID)
 				{
 					case "TrustSMB":
-						popup = new TpuPopupMessage(this.GetString("EnterTrustSMBRevolutionCounters"), Buttons.Yes | Buttons.Cancel | Buttons.No, Buttons.Cancel, (object)CalibrationMode.SyncRevCounter);
+						popup = new TpuPopupMessage(this.GetString("EnterTrustSMBRevolutionCounters"), Buttons.Yes | Buttons.Cancel | Buttons.No, Buttons.Cancel, CalibrationMode.SyncRevCounter);
 						break;
 
 					case "UpdateRev":
-						popup = new TpuPopupMessage(this.GetString("EnterUpdateRevolutionCounters"), Buttons.Yes | Buttons.No, Buttons.No, (object)CalibrationMode.SyncronizeRevolutionCounter);
+						popup = new TpuPopupMessage(this.GetString("EnterUpdateRevolutionCounters"), Buttons.Yes | Buttons.No, Buttons.No, CalibrationMode.SyncronizeRevolutionCounter);
 						break;
 
 					case "FineCalib":
-						popup = new TpuPopupMessage(this.GetString("EnterFineCalibration"), Buttons.Yes | Buttons.Cancel | Buttons.No, Buttons.No, (object)CalibrationMode.FineCalibrate);
+						popup = new TpuPopupMessage(this.GetString("EnterFineCalibration"), Buttons.Yes | Buttons.Cancel | Buttons.No, Buttons.No, CalibrationMode.FineCalibrate);
 						break;
 
 					case "SetSMBDataController":
 						// SMB popups carry the command ID string as their tag, while the
 						// calibration popups carry a CalibrationMode. TpuPopupFinished tells the
 						// two apart by testing the tag as a string.
-						popup = new TpuPopupMessage(this.GetString("SetSMBDataControllerText"), Buttons.Yes | Buttons.Cancel | Buttons.No, Buttons.Cancel, (object)sender.ID);
+						popup = new TpuPopupMessage(this.GetString("SetSMBDataControllerText"), Buttons.Yes | Buttons.Cancel | Buttons.No, Buttons.Cancel, sender.ID);
 						break;
 
 					case "SetSMBDataSMBboard":
-						popup = new TpuPopupMessage(this.GetString("SetSMBDataSMBboardText"), Buttons.Yes | Buttons.Cancel | Buttons.No, Buttons.Cancel, (object)sender.ID);
+						popup = new TpuPopupMessage(this.GetString("SetSMBDataSMBboardText"), Buttons.Yes | Buttons.Cancel | Buttons.No, Buttons.Cancel, sender.ID);
 						break;
 
 					case "ClearSMBDataController":
-						popup = new TpuPopupMessage(this.GetString("ClearSMBDataControllerText"), Buttons.Yes | Buttons.Cancel | Buttons.No, Buttons.Cancel, (object)sender.ID);
+						popup = new TpuPopupMessage(this.GetString("ClearSMBDataControllerText"), Buttons.Yes | Buttons.Cancel | Buttons.No, Buttons.Cancel, sender.ID);
 						break;
 
 					case "ClearSMBDataSMBboard":
-						popup = new TpuPopupMessage(this.GetString("ClearSMBDataSMBboardText"), Buttons.Yes | Buttons.Cancel | Buttons.No, Buttons.Cancel, (object)sender.ID);
+						popup = new TpuPopupMessage(this.GetString("ClearSMBDataSMBboardText"), Buttons.Yes | Buttons.Cancel | Buttons.No, Buttons.Cancel, sender.ID);
 						break;
 
 					// Unknown command IDs show no popup.
