@@ -363,23 +363,23 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.Calibrate
 		
 		private void SetShortcutEnabled(string name, bool value)
 		{
-			TpuShortcutBar.TpuShortcut menuShutdown = base.Menu.GetItem(name);
-			if(menuShutdown != null) 
-				menuShutdown.Enabled = value;
+			TpuShortcutBar.TpuShortcut shortcut = base.Menu.GetItem(name);
+			if(shortcut != null) 
+				shortcut.Enabled = value;
 		}
 
 		private void SetShortcutSelected(bool value, string tpuShortcutName)
 		{
-			TpuShortcutBar.TpuShortcut menuShutdown = base.Menu.GetItem(tpuShortcutName);
-			if(menuShutdown != null) 
-				menuShutdown.Selected = value;
+			TpuShortcutBar.TpuShortcut shortcut = base.Menu.GetItem(tpuShortcutName);
+			if(shortcut != null) 
+				shortcut.Selected = value;
 		}
 		
 		private void SetShortcutText(string name, string value)
 		{
-			TpuShortcutBar.TpuShortcut menuShutdown = base.Menu.GetItem(name);
-			if(menuShutdown != null) 
-				menuShutdown.Text = value;
+			TpuShortcutBar.TpuShortcut shortcut = base.Menu.GetItem(name);
+			if(shortcut != null) 
+				shortcut.Text = value;
 		}
 
 		private bool IsAllAxisSelected()

@@ -453,9 +453,9 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.Calibrate
 		/// Handle mode changed on controller.
 		/// </summary>
 		/// <param name="sender"> controller object sending the event</param>
-		/// <param name="value1"> new controller mode</param>
-		/// <param name="value2"> active conditions </param> 
-		private void Controller_ModeChanged(Controllers.Controller sender, Controllers.ControllerMode value1, Controllers.AutoConditionRequest [] value2)
+		/// <param name="mode"> new controller mode</param>
+		/// <param name="conditions"> active conditions </param> 
+		private void Controller_ModeChanged(Controllers.Controller sender, Controllers.ControllerMode mode, Controllers.AutoConditionRequest [] conditions)
 		{
 			try 
 			{
@@ -463,10 +463,10 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.Calibrate
 				{
 					// The event can arrive off the UI thread, so it is re-posted to the UI thread
 					// before any controls are touched.
-					BeginInvoke(new Handler<Controllers.Controller, Controllers.ControllerMode, Controllers.AutoConditionRequest []>(Controller_ModeChanged), sender, value1, value2);
+					BeginInvoke(new Handler<Controllers.Controller, Controllers.ControllerMode, Controllers.AutoConditionRequest []>(Controller_ModeChanged), sender, mode, conditions);
 					return;
 				}
-				switch (value1)
+				switch (mode)
 				{
 					case Controllers.ControllerMode.Manual:
 					case Controllers.ControllerMode.ManualFullSpeed:
