@@ -15,7 +15,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.Calibrate
 		/// <summary>
 		/// Return code of a successful controller command.
 		/// </summary>
-		private const uint RapidSuccess = 294912;
+		private const uint RapidSuccess = 0x48000;
 
 		#region Constructors and Destructor 
 
